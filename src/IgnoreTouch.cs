@@ -1,0 +1,9 @@
+using UnityEngine;
+using GoodPlaceFramework;
+
+/// <summary>
+/// Always fails the raycast test, so UI input passes through this graphic.
+/// </summary>
+public class IgnoreTouch : MonoBehaviour, ICanvasRaycastFilter {
+	public bool IsRaycastLocationValid (Vector2 sp, Camera eventCamera) { return false; }
+}
