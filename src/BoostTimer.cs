@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 public class BoostTimer : MonoBehaviour
 {

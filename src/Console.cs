@@ -1,5 +1,5 @@
 using System.Text;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

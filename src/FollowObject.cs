@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 /// <summary>
 /// Keeps this object at the followed object's x/y plus an offset, keeping its own z, and re-parents

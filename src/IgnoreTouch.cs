@@ -1,5 +1,5 @@
 using UnityEngine;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 /// <summary>
 /// Always fails the raycast test, so UI input passes through this graphic.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 public class ImageSetterAfterLoading : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 public class LangText : MonoBehaviour {
 

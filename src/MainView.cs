@@ -36,6 +36,10 @@ public class MainView : MonoBehaviour, IRecieverMessage
         {
             OnUpdateEnemy();
         }
+        if (callFuncName == "OnTouch" && App.isTouchAble && App.AddDamage(-App.touchPower, true))
+        {
+            App.isClearAnim = true;
+        }
     }
     #endregion
 

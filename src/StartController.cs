@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 /// <summary>
 /// Singleton that drives startup: downloads text, archives and tables, then builds the starting
@@ -53,7 +53,7 @@ public class StartController : MonoBehaviour {
 
         //zip
         if(File.Exists(Application.persistentDataPath + path + "/"+ filename +".zip")) {
-            Zipper.UnZip(Application.persistentDataPath + path, 0);
+            Zipper.UnZip(Application.persistentDataPath + path + "/" + filename, 0);
             yield break;
         }
 
@@ -83,7 +83,7 @@ public class StartController : MonoBehaviour {
     {
         // Blocks every download until the server manager reports it is initialised, polling every
         // 0.1 s.
-        SM = ServerManager.Instance;
+        SM = ServerManager.instance;
         while (!SM.isServerInited) yield return new WaitForSeconds(0.1f);
 
         //language.txt
@@ -300,5 +300,6 @@ public class StartController : MonoBehaviour {
     {
 		yield return StartCoroutine(LoadCSV());
 		InitAppData();
+		UserDataManager.instance.UserToApp();
 	}
 }

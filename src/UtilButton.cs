@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using GoodPlaceFramework;
+using SylaRiaFramework;
 
 public class UtilButton : MonoBehaviour
 {
