@@ -30,13 +30,7 @@ public static class Host
     /// <summary>Clicks the Button at path as a finger would, then steps a frame; null when it was pressed.</summary>
     public static string Tap(string path)
     {
-        string[] names = path.Split('/');
-        Transform t = GameObject.Find(names[0])?.transform;
-        foreach (string name in names.Skip(1))
-        {
-            t = t?.Cast<Transform>().FirstOrDefault(c => c.name == name);
-        }
-        Button button = t?.GetComponent<Button>();
+        Button button = Find(path)?.GetComponent<Button>();
         if (button == null)
         {
             return "ボタンが見つかりません: " + path;
@@ -88,6 +82,18 @@ public static class Host
             return "不明なコマンド: " + line + " (wait 秒 / tap パス)";
         }
         return Screen();
+    }
+
+    /// <summary>The object at path: names split on '/', the first an active object, the rest below it.</summary>
+    public static Transform Find(string path)
+    {
+        string[] names = path.Split('/');
+        Transform t = GameObject.Find(names[0])?.transform;
+        foreach (string name in names.Skip(1))
+        {
+            t = t?.Cast<Transform>().FirstOrDefault(c => c.name == name);
+        }
+        return t;
     }
 
     static string PathOf(Transform t)

@@ -77,6 +77,7 @@ public class BoostView : MonoBehaviour, IRecieverMessage
                     SoundManager.instance.Play("se/ok.wav", false);
                     float.TryParse(App.GetLang("boost_popup_sec_" + buyID), out App.boostTimer);
                     decimal.TryParse(App.GetLang("boost_popup_dps_" + buyID), out App.prodBoostSpeed);
+                    App.isUpdatedCharaSpeed = false;
                     ExecuteEvents.Execute<IRecieverMessage>(
                         target: GameObject.Find("Canvas"),
                         eventData: null,

@@ -322,7 +322,7 @@ public class GameRoot : MonoBehaviour {
 			App.boostTimer -= Time.deltaTime;
 			if (App.boostTimer <= 0f)
 			{
-				App.isUpdatedCharaSpeed = true;
+				App.isUpdatedCharaSpeed = false;
 				App.prodBoostSpeed = new decimal(1);
 			}
 		}
