@@ -38,8 +38,8 @@ static class Play
         if (serve != null) serve();
         Engine.Reset();
         StartController.instance = null;
-        App.prod = App.prodSpeed = 0;
-        App.loopcnt = App.winCnt = 0;
+        App.prod = App.prodSpeed = App.enemyGold = 0;
+        App.loopcnt = App.winCnt = App.enemyEvo = App.enemyID = 0;
         App.tapCnt = 0;
         App.boostTimer = 0;
         App.isClearAnim = App.isGameOverAnim = false;
