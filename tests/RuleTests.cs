@@ -56,7 +56,11 @@ public class RuleTests
     public void TapsDuringAClearAreIgnoredAndTheWinCountsOnce()
     {
         Play.Main();
-        App.enemyHP = 5;
+        Play.Gold(20);
+        Play.Tap("PartyView/AutoProd_1/Root_Buy/Bt_Buy");
+        App.enemyHP = 0.01m;
+        Host.Wait(0.04f);
+        // The party's kill leaves taps open until the next frame; that tap must not count a second win.
         Play.Tap("MainView/Bt_Bg");
         Play.Tap("MainView/Bt_Bg");
         Assert.Equal(1L, App.tapCnt);
