@@ -74,7 +74,8 @@ static class Play
 
     public static bool Shown(string path)
     {
-        return Host.Find(path) != null && Host.Find(path).gameObject.activeInHierarchy;
+        Transform found = Host.Find(path);
+        return found != null && found.gameObject.activeInHierarchy;
     }
 
     public static string Chips { get { return File.ReadAllText(Path.Combine(Data, "server_chip.txt")); } }

@@ -130,15 +130,12 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient http = new HttpClient();
-        public string url { get; }
         public byte[] bytes { get; } = new byte[0];
         public string error { get; }
-        public bool isDone { get { return true; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 Uri uri = new Uri(url);

@@ -211,8 +211,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true; }
-
         internal void Activated(bool on)
         {
             if (on && !awoken) { awoken = true; Call("Awake"); }
@@ -267,7 +265,7 @@ namespace UnityEngine
         }
 
         /// <summary>Resumes once what it waits on is over: null the next frame, WaitForSeconds after that
-        /// much game time, a WWW when it is done, a Coroutine when it ends. Its object's destruction or
+        /// much game time, a WWW (done when it is made) the next frame, a Coroutine when it ends. Its object's destruction or
         /// deactivation stops it.</summary>
         internal void Resume()
         {
@@ -275,7 +273,6 @@ namespace UnityEngine
             if (owner.destroyed || !owner.gameObject.activeInHierarchy) { done = true; return; }
             if (Time.frameCount <= waitFrame) return;
             if (waitOn is WaitForSeconds && Time.time < waitUntil) return;
-            if (waitOn is WWW www && !www.isDone) return;
             if (waitOn is Coroutine c && !c.done) return;
             MoveNext();
         }
