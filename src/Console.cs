@@ -35,8 +35,6 @@ public class Console : MonoBehaviour {
 		fps = 0;
 		fpsSum = 0;
 		fpsAve = 0;
-		// Every saved preference is wiped each time this component starts.
-		PlayerPrefs.DeleteAll();
 	}
 	
 	string data;

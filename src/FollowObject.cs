@@ -46,7 +46,8 @@ public class FollowObject : MonoBehaviour
 		else
 		{
 			followParent = GameObject.Find(followParentpath);
-			// Throws if nothing is found under followParentpath.
+			// Nothing is re-parented until an object is found under followParentpath.
+			if(followParent == null) return;
 			transform.SetParent(followParent.transform);
 			transform.SetAsLastSibling();
 		}

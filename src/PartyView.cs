@@ -172,7 +172,7 @@ public class PartyView : MonoBehaviour, IRecieverMessage
                 maxLv = int.MaxValue;
             }
 
-            if (charaLEVEL >= -2 && charaLEVEL <= maxLv)
+            if (charaLEVEL >= -2 && charaLEVEL < maxLv)
             {
                 if (charaLEVEL < 0)
                 {

@@ -62,7 +62,7 @@ public class StartController : MonoBehaviour {
         {
             // Slices already on disk are skipped, so an interrupted download resumes on the next
             // launch.
-            if (Directory.Exists(Application.persistentDataPath + path + "/" + filename + "_" + (i + 1) + ".downloadfile")) continue;
+            if (File.Exists(Application.persistentDataPath + path + "/" + filename + "_" + (i + 1) + ".downloadfile")) continue;
 
             using (WWW www = new WWW(Server.APP_ROOT + path + "/" + filename + "_" + (i + 1) + ".downloadfile"))
             {

@@ -31,7 +31,7 @@ public class ThrowSimulation : MonoBehaviour {
     }
 
     /// <summary>
-    /// Moves the projectile along a parabola in local x/y toward the target, one step per frame
+    /// Moves the projectile along a parabola toward the target, y being the height, one step per frame
     /// until the flight time is reached.
     /// </summary>
     IEnumerator SimulateProjectile()
@@ -39,8 +39,9 @@ public class ThrowSimulation : MonoBehaviour {
         // Move projectile to the position of throwing object + add some offset if needed.
         Projectile.localPosition = myTransform.localPosition + new Vector3 ( 0,0,0);
 
-        // Calculate distance to target
-        float target_Distance = Vector3.Distance(Projectile.localPosition, Target.localPosition);
+        // Calculate distance to target along the ground; y is the height
+        Vector3 toTarget = Target.localPosition - Projectile.localPosition;
+        float target_Distance = Vector3.Distance(Projectile.localPosition, new Vector3(Target.localPosition.x, Projectile.localPosition.y, Target.localPosition.z));
 
         // Calculate the velocity needed to throw the object to the target at specified angle.
         float projectile_Velocity = target_Distance / (Mathf.Sin(2 * firingAngle * Mathf.Deg2Rad) / gravity);
@@ -58,9 +59,9 @@ public class ThrowSimulation : MonoBehaviour {
 
         while (elapse_time < flightDuration)
         {
-            // Vertical speed falls by gravity·elapsed time, so the step follows the arc, with an
-            // error that depends on frame timing.
-            Projectile.localPosition += new Vector3(Vx * Time.deltaTime, (Vy - (gravity * elapse_time)) * Time.deltaTime, 0 );
+            // Ground speed Vx points at the target; vertical speed falls by gravity·elapsed time and
+            // climbs the height difference over the flight, with an error that depends on frame timing.
+            Projectile.localPosition += new Vector3(toTarget.x / flightDuration * Time.deltaTime, (Vy - (gravity * elapse_time) + toTarget.y / flightDuration) * Time.deltaTime, toTarget.z / flightDuration * Time.deltaTime);
 
             elapse_time += Time.deltaTime;
 

@@ -67,10 +67,9 @@ public class UtilButton : MonoBehaviour
         if(!PlayerPrefs.HasKey("is_review"))
         {
             PlayerPrefs.SetInt("is_review", 1);
-            int chip = 10;
-            // If reviewPoint is missing or invalid, TryParse sets chip to 0, so the default of 10
-            // is never used.
-            int.TryParse(Server.GetBind("reviewPoint"),out chip);
+            int chip;
+            // If reviewPoint is missing or invalid, the default of 10 is granted.
+            if(!int.TryParse(Server.GetBind("reviewPoint"),out chip)) chip = 10;
             User.chip += chip;
             yield return StartCoroutine(ServerManager.instance.LocalToServer(null));
             yield return StartCoroutine(ServerManager.instance.ServerToLocal(true));
@@ -122,6 +121,7 @@ public class UtilButton : MonoBehaviour
 			else temp = new GameObject();
 		}
 		if(temp == null) return;
+		if(isOverWrite) temp.name = createObjectName;
 		temp.transform.SetParent(parent);
 		temp.transform.localPosition = pos;
 		temp.transform.localScale = size;

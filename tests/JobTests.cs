@@ -89,6 +89,10 @@ public class JobTests
         Assert.Equal("10 メートル/秒", Play.Text("PartyView/AutoProd_1/Text_Dps"));
         Play.Gold(0);
         Assert.Equal("押せません: " + BuyArcher, Host.Tap(BuyArcher));
+        App.charaNum[4] = 50;
+        Play.Gold(1e12m);
+        Play.Tap("PartyView/AutoProd_4/Root_Buy/Bt_Buy");
+        Assert.Equal(50, App.charaNum[4]);
     }
 
     [Fact]
@@ -207,12 +211,12 @@ public class JobTests
         Assert.Equal(90m, App.enemyHP);
         button.parent = Host.Find("MainView/Effect_Gold");
         button.resourcePath = "Prefab/GameMain/MainView/Img_Gold";
-        button.createObjectName = "Img_Gold(Clone)";
+        button.createObjectName = "Img_Gold";
         button.isOverWrite = true;
         button.pos = new Vector3(1, 2, 0);
         button.OnTapForCreateObject();
         button.OnTapForCreateObject();
-        Transform gold = Host.Find("MainView/Effect_Gold/Img_Gold(Clone)");
+        Transform gold = Host.Find("MainView/Effect_Gold/Img_Gold");
         Assert.Equal(1, button.parent.childCount);
         Assert.Equal(2f, gold.localPosition.y);
     }
@@ -278,18 +282,19 @@ public class JobTests
         ThrowSimulation sim = new GameObject("Thrower").AddComponent<ThrowSimulation>();
         sim.Projectile = new GameObject("Ball").transform;
         sim.Target = new GameObject("Target").transform;
-        sim.Target.localPosition = new Vector3(100, 0, 0);
+        sim.Target.localPosition = new Vector3(-100, 20, 0);
         sim.isSim = true;
         Host.Wait(5);
-        Assert.InRange(sim.Projectile.localPosition.x, 99f, 102f);
-        Assert.InRange(sim.Projectile.localPosition.y, -3f, 3f);
+        Assert.InRange(sim.Projectile.localPosition.x, -102f, -99f);
+        Assert.InRange(sim.Projectile.localPosition.y, 17f, 23f);
 
         Assert.False(new GameObject("Glass").AddComponent<IgnoreTouch>().IsRaycastLocationValid(new Vector2(0, 0), null));
 
+        PlayerPrefs.SetInt("tutorial_progress", 3);
         Text stats = new GameObject("Console").AddComponent<Text>();
         stats.gameObject.AddComponent<Console>();
         Host.Wait(2.1f);
         Assert.Contains("FPS ave", stats.text);
-        Assert.False(PlayerPrefs.HasKey("tutorial_progress"));
+        Assert.True(PlayerPrefs.HasKey("tutorial_progress"));
     }
 }
