@@ -37,7 +37,7 @@ public class StartController : MonoBehaviour {
     /// </summary>
     IEnumerator DownloadZIP(string filename)
     {
-        string path = "/zip/" + filename; string path2 = filename + "/" + filename;
+        string path = "/zip/" + filename;
 
         //slice.txt DL
         int sliceMax = 0;
@@ -106,7 +106,6 @@ public class StartController : MonoBehaviour {
 
         //in_game_const.txt
         string filename = "in_game_const.txt";
-        filename = "in_game_const.txt";
         using (WWW www = new WWW(Server.APP_ROOT + "/" + filename))
         {
             yield return www;
@@ -261,7 +260,7 @@ public class StartController : MonoBehaviour {
             int.TryParse(App.chara[idx][(int)CHARA_CSV.NUM],out num)                                        ; if (num < 0 ) num = 0;
             App.charaNum[idx] = num;
         }
-        App.touchPower          = Calc.GetTapDamage((long)App.charaNum[(int)CHARA.STIEG]);
+        App.touchPower          = Calc.GetTapDamage(App.charaNum[(int)CHARA.STIEG]);
 
         //Item
         App.itemNum = new int[App.item.Length];
