@@ -7,19 +7,6 @@ using UnityEngine.UI;
 using SylaRiaFramework;
 
 /// <summary>
-/// 分析: [PartyView] ﾌｧｲﾙのｸﾗｽの依存関係
-///   [PartyView] -Start-  
-///   [PartyView] -Update-  
-///   [PartyView] -UpdateCharaNum-  
-///   [PartyView] -OnRecieve-  
-///   [PartyView] -CostCheck-  
-///   [PartyView] -CostCheckOnBoostPopup-  
-/// 
-/// 分析: [PartyView] ﾌｧｲﾙが作成されたときに、依存すると思われるｸﾗｽ(見逃している可能性はあります。)
-///   [PartyView] <- App, Calc, ComponentExtensions, PlayerPrefs, ServerManager, SoundManager, User
-/// </summary>
-
-/// <summary>
 /// パーティーView.
 /// </summary>
 public class PartyView : MonoBehaviour, IRecieverMessage
