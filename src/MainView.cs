@@ -92,7 +92,7 @@ public class MainView : MonoBehaviour, IRecieverMessage
         uiText_Stage.text = "バトル " + (App.loopcnt + 1);
         if (App.loopcnt + 1 >= App.stageMax)
         {
-            uiText_Floor.text = string.Empty + App.stage + "/" + (App.stagedata.GetLength(0) - 1) + string.Empty;
+            uiText_Floor.text = App.stage + "/" + (App.stagedata.GetLength(0) - 1);
         }
         else
         {
@@ -102,7 +102,7 @@ public class MainView : MonoBehaviour, IRecieverMessage
         uiText_TapDamage.text = "メートル/タップ" + Environment.NewLine + App.DecimalRep(App.touchPower, 10);
         if (App.boostTimer > 0)
         {
-            Debug.Log(string.Empty + App.prodBoostSpeed);
+            Debug.Log(App.prodBoostSpeed);
             uiText_Dps.text = "メートル/秒" + App.prodBoostSpeed + "倍中" + Environment.NewLine + App.DecimalRep(App.prodSpeed, 10);
         }
         else
@@ -128,7 +128,7 @@ public class MainView : MonoBehaviour, IRecieverMessage
         if (App.enemyEvo >= 1)
         {
             Root5.SetActive(true);
-            uiText_BossTimer.text = string.Empty + App.friendHP.ToString("0.0") + " Sec";
+            uiText_BossTimer.text = App.friendHP.ToString("0.0") + " Sec";
         }
         else
         {
