@@ -61,13 +61,13 @@ public class Console : MonoBehaviour {
 			sb.AppendLine( "UsedMem:" + (m_UsedMemSize / (float)SIZE_MB).ToString( "0.00" ) + "MB");
 			sb.AppendLine( "MAXUsedMem:" + (m_MaxUsedMemSize / (float)SIZE_MB).ToString( "0.00" ) + "MB");
 
-			sb.AppendLine( "UsedProgHeap:" + ( (float)UnityEngine.Profiler.usedHeapSize / (float)SIZE_MB).ToString("0.00") + "MB" );
-			sb.AppendLine( "MonoUsed:" + ( (float)UnityEngine.Profiler.GetMonoUsedSize() / (float)SIZE_MB).ToString("0.00") + "MB" );
-			sb.AppendLine( "MonoHeap:" + ( (float)UnityEngine.Profiler.GetMonoHeapSize() / (float)SIZE_MB).ToString("0.00") + "MB" );
-			sb.AppendLine( "TotalAllocMem:" + ( (float)UnityEngine.Profiler.GetTotalAllocatedMemory() / (float)SIZE_MB).ToString("0.00") + "MB" );
+			sb.AppendLine( "UsedProgHeap:" + ( UnityEngine.Profiler.usedHeapSize / (float)SIZE_MB).ToString("0.00") + "MB" );
+			sb.AppendLine( "MonoUsed:" + ( UnityEngine.Profiler.GetMonoUsedSize() / (float)SIZE_MB).ToString("0.00") + "MB" );
+			sb.AppendLine( "MonoHeap:" + ( UnityEngine.Profiler.GetMonoHeapSize() / (float)SIZE_MB).ToString("0.00") + "MB" );
+			sb.AppendLine( "TotalAllocMem:" + ( UnityEngine.Profiler.GetTotalAllocatedMemory() / (float)SIZE_MB).ToString("0.00") + "MB" );
 
-			sb.AppendLine( "TextureSizeOnMem:" + ( (float)Util.texAmountSize / (float)SIZE_MB).ToString("0.00") + "MB" );
-			sb.AppendLine( "audioSizeOnMem:"+( (float)SoundManager.soundAmountSize / (float)SIZE_MB).ToString("0.00") +"MB" );
+			sb.AppendLine( "TextureSizeOnMem:" + ( Util.texAmountSize / (float)SIZE_MB).ToString("0.00") + "MB" );
+			sb.AppendLine( "audioSizeOnMem:"+( SoundManager.soundAmountSize / (float)SIZE_MB).ToString("0.00") +"MB" );
 
 			sb.AppendLine( "CollectMemSize:" + m_CollectMemSize);
 			sb.AppendLine( "CollectDeltaTime:" + m_CollectDeltaTime + "/" + m_LastCollectDeltaTime);
