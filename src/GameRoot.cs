@@ -306,8 +306,9 @@ public class GameRoot : MonoBehaviour {
 		// before the server state is pulled back, so the pull does not drop the added chip.
 		yield return new WaitForSeconds (1);
 
-		int chip = 10;
-		int.TryParse (Server.GetBind ("reviewPoint"), out chip);
+		int chip;
+		// If reviewPoint is missing or invalid, the default of 10 is granted.
+		if (!int.TryParse (Server.GetBind ("reviewPoint"), out chip)) chip = 10;
 		SylaRiaFramework.User.chip += chip;
 		yield return StartCoroutine (ServerManager.instance.LocalToServer (null));
 		yield return StartCoroutine (ServerManager.instance.ServerToLocal (true));
